@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Hand : MonoBehaviour
+{
+	public void Drop()
+	{
+		GetComponentInChildren<Item>()?.Drop();
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Hidden parent of collected items.
+/// </summary>
+public class InventoryStorage : MonoBehaviour
+{
+	public static InventoryStorage Instance;
+
+	private void Awake()
+	{
+		Instance = this;
+		gameObject.SetActive(false);
+	}
+}

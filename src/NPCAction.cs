@@ -1,0 +1,6 @@
+public enum NPCAction
+{
+	None,
+	Walking,
+	Attacking
+}
