@@ -24,6 +24,7 @@ public class LookAtCamera : MonoBehaviour
 	{
 		this.player = player;
 		player.CameraModeChanged += UpdateFromCameraMode;
+		UpdateFromCameraMode();
 	}
 
 	public void UpdateFromCameraMode()
