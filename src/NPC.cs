@@ -55,9 +55,10 @@ public class NPC : Entity
 	}
 	public override void Damaged(float damage, Entity entity)
 	{
-		// Any damage retargets the NPC onto whoever dealt it.
+		// Any damage retargets the NPC onto whoever dealt it, unless the damage killed it.
 		base.Damaged(damage);
-		Attack(entity);
+		if (!died)
+			Attack(entity);
 	}
 
 	void Attack(Entity entity)
@@ -71,6 +72,7 @@ public class NPC : Entity
 			{
 				wep.Drop(weaponHolder);
 			}
+			return;
 		}
 		// check records that a weapon lookup was tried; after a failed lookup the NPC stops
 		// pursuing anyone.
@@ -114,8 +116,7 @@ public class NPC : Entity
 			// aims 20 m ahead, keeping its own height.
 			transform.LookAt(pos + Vector3.Scale(velocity, new Vector3(1, 0, 1)) * dist);
 		}
-		// Re-grabs the weapon every attack, which also undoes a drop into weaponHolder after a
-		// kill.
+		// Re-grabs the weapon every attack.
 		if (wep != null)
 			wep.PickUp(this);
 		weapon.Attack(entity);
