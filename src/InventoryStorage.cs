@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Hidden parent of collected items.
-/// </summary>
 public class InventoryStorage : MonoBehaviour
 {
 	public static InventoryStorage Instance;

@@ -109,7 +109,6 @@ namespace UnityEngine
 		public Vector3 position { get => parent ? parent.position + Vector3.Transform(localPosition, parent.rotation) : localPosition; set => localPosition = parent ? Vector3.Transform(value - parent.position, Quaternion.Inverse(parent.rotation)) : value; }
 		public Quaternion rotation => parent ? parent.rotation * localRotation : localRotation;
 
-		// Only roots call it.
 		public void LookAt(Vector3 target)
 		{
 			var d = Vector3.Normalize(target - position);
@@ -125,7 +124,6 @@ namespace UnityEngine
 		}
 	}
 
-	// Vector3 and Quaternion are .NET's own, under Unity's names.
 	public static class VectorNames
 	{
 		extension(Vector3 v)
@@ -149,9 +147,9 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public void AddForce(Vector3 force, ForceMode mode) => velocity += isKinematic ? default : force;
-		public void AddTorque(Vector3 torque, ForceMode mode) => angularVelocity += isKinematic ? default : torque;
+		public void AddTorque(Vector3 torque, ForceMode mode) { }
 		public void AddExplosionForce(float force, Vector3 origin, float radius) => AddForce(Vector3.Normalize(transform.position - origin) * force, ForceMode.Impulse);
 	}
 

@@ -55,7 +55,6 @@ namespace UnityEngine.AI
 
 	public class NavMeshAgent : MonoBehaviour
 	{
-		public float speed = 3.5f;
 		Vector3? destination;
 		public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
 		public bool isOnNavMesh => enabled;
@@ -66,7 +65,7 @@ namespace UnityEngine.AI
 		{
 			var way = (destination ?? transform.position) - transform.position;
 			if (way != Vector3.Zero)
-				transform.position += way * MathF.Min(1, speed * Time.deltaTime / way.Length());
+				transform.position += way * MathF.Min(1, 3.5f * Time.deltaTime / way.Length());
 		}
 	}
 }
