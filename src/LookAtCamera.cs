@@ -9,15 +9,23 @@ public class LookAtCamera : MonoBehaviour
 
 	private void Awake()
 	{
-		// Subscribes before a player exists; the camera source is only wired once Spawn supplies
-		// one.
+		// Wires the camera source at once if a player exists, else once Spawn supplies one.
 		Player.PlayerSpawned += Spawn;
 		Check();
 		lookAtConstraint = GetComponent<LookAtConstraint>() ?? gameObject.AddComponent<LookAtConstraint>();
 		lookAtConstraint.constraintActive = true;
 		lookAtConstraint.rotationOffset = new Vector3(0,180,0);
 		lookAtConstraint.roll = 0;
+		if (Player.Instance)
+			Spawn(Player.Instance);
 		UpdateFromCameraMode();
+	}
+
+	private void OnDestroy()
+	{
+		Player.PlayerSpawned -= Spawn;
+		if (player)
+			player.CameraModeChanged -= UpdateFromCameraMode;
 	}
 
 	private void Spawn(Player player)

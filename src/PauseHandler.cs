@@ -28,6 +28,11 @@ public class PauseHandler : MonoBehaviour
 			color = volume.profile.GetSetting<ColorGrading>();
 	}
 
+	private void OnDestroy()
+	{
+		Player.PlayerSpawned -= PlayerSpawned;
+	}
+
 	float lastAction;
 	public float LastAction => lastAction;
 

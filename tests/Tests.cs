@@ -90,6 +90,7 @@ public class Tests
 		Host();
 		var prompt = Find<Gun>().GetComponentInChildren<TextHologram>();
 		Assert.True(prompt.subtitle is { text: "Press F to pick up", gameObject.activeInHierarchy: true } && prompt.GetComponent<LookAtConstraint>().GetSource(0).sourceTransform == Camera.main.transform);
+		Assert.Equal(1, Object.Instantiate(PrefabHolder.Instance.textHologramPrefab).GetComponent<LookAtConstraint>().sourceCount);
 		Player.Instance.Damaged(100);
 		Run(0.04f);
 		Assert.False(prompt.subtitle.gameObject.activeInHierarchy);
