@@ -90,7 +90,7 @@ public class NPC : Entity
 		// Engage distance: 2 by default, 15 for a gun, the stick's own reach for a stick. Beyond
 		// it the NPC closes in instead of attacking.
 		float radius = 2;
-		if (weapon is Gun gun)
+		if (weapon is Gun)
 		{
 			radius = 15;
 		}
@@ -107,7 +107,7 @@ public class NPC : Entity
 		{
 			agent.ResetPath();
 		}
-		if (weapon is Gun g)
+		if (weapon is Gun)
 		{
 			Vector3 pos = new Vector3(entity.transform.position.x, transform.position.y, entity.transform.position.z);
 			Vector3 velocity = entity.GetComponent<Rigidbody>().velocity;
