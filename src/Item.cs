@@ -93,7 +93,7 @@ public class Item : MonoBehaviour
 			Transform chosenHand = holder.Hand.transform ?? transform;
 			// Computed before holder is cleared, since the hand transform is only reachable
 			// through the holder.
-			Vector3 direction = (chosenHand.forward + chosenHand.transform.up) * 5;
+			Vector3 direction = (chosenHand.forward + chosenHand.up) * 5;
 			holder = null;
 			transform.SetParent(newParent);
 			// isDropped is true by now, so this turns physics on and re-enables the collider.
