@@ -64,7 +64,7 @@ public class Item : MonoBehaviour
 		// label is not left showing.
 		if ((!isDropped && isCloseStatus) || Player.Instance.died)
 		{
-			textHologram.UpdateThing(false);
+			textHologram.UpdateVisibility(false);
 			isCloseStatus = false;
 		}
 		if (!isDropped || Player.Instance.died)
@@ -75,7 +75,7 @@ public class Item : MonoBehaviour
 		if (isCloseStatus != close)
 		{
 			isCloseStatus = close;
-			textHologram.UpdateThing(close);
+			textHologram.UpdateVisibility(close);
 		}
 		textHologram.UpdatePosition(close);
 	}

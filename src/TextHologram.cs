@@ -7,10 +7,10 @@ public class TextHologram : MonoBehaviour
 
 	private void Awake()
 	{
-		UpdateThing(false);
+		UpdateVisibility(false);
 	}
 
-	public void UpdateThing(bool show)
+	public void UpdateVisibility(bool show)
 	{
 		subtitle.gameObject.SetActive(show);
 		description.gameObject.SetActive(show);
