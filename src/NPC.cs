@@ -12,7 +12,7 @@ public class NPC : Entity
 	NavMeshAgent agent;
 	Rigidbody rb;
 	[SerializeField] Transform weaponHolder;
-	bool check;
+	bool lookedForWeapon;
 	IWeapon weapon;
 	float range = 5;
 	public override void Awake()
@@ -74,15 +74,14 @@ public class NPC : Entity
 			}
 			return;
 		}
-		// check records that a weapon lookup was tried; after a failed lookup the NPC stops
-		// pursuing anyone.
-		if (weapon == null && check)
+		// After a failed weapon lookup the NPC stops pursuing anyone.
+		if (weapon == null && lookedForWeapon)
 			return;
 		focusedEntity = entity;
 		currentAction = NPCAction.Attacking;
 		if (weapon == null)
 		{
-			check = true;
+			lookedForWeapon = true;
 			if (weaponHolder.childCount <= 0)
 				return;
 			weapon = weaponHolder.GetChild(0)?.GetComponent<IWeapon>();
